@@ -123,11 +123,7 @@ public class Host
                 swimmer.AddComponent<Ads>();
                 swimmer.AddComponent<Animator>();
                 Controller steering = controller.AddComponent<Controller>();
-                steering.controller = controller.transform;
-                steering.boat = swimmer.transform;
-                steering.Score = score;
-                steering.speed = 10;
-                steering.r_speed = 5;
+                (steering.controller, steering.boat, steering.Score, steering.speed, steering.r_speed) = (controller.transform, swimmer.transform, score, 10, 5);
                 controller.AddComponent<AudioSource>();
                 score.AddComponent<Text>().text = "0";
                 GameObject help = Object("controller help"), pull = Object("Pull to start");
@@ -135,10 +131,7 @@ public class Host
                 pull.AddComponent<Text>();
                 help.AddComponent<HideOnStart>().Swimmer = pull.AddComponent<HideOnStart>().Swimmer = swimmer;
                 loseMenu.AddComponent<AudioSource>();
-                collision.boat = swimmer;
-                collision.lose_menu = loseMenu;
-                collision.controller = controller;
-                collision.game_score = score;
+                (collision.boat, collision.lose_menu, collision.controller, collision.game_score) = (swimmer, loseMenu, controller, score);
                 (collision.lose_menu_score = Object("lose_menu_score", loseMenu)).AddComponent<Text>();
                 (collision.lose_menu_maxscore = Object("lose_menu_maxscore", loseMenu)).AddComponent<Text>();
                 Button("restart_button", loseMenu);

@@ -18,23 +18,21 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        readonly string adUnitId;
-        public BannerView(string adUnitId, AdSize size, AdPosition position) => this.adUnitId = adUnitId;
-        public void LoadAd(AdRequest request) => Console.WriteLine("Ads: banner loaded (" + adUnitId + ")");
+        public BannerView(string adUnitId, AdSize size, AdPosition position) { }
+        public void LoadAd(AdRequest request) => Console.WriteLine("Ads: banner loaded");
         public void Show() => Console.WriteLine("Ads: banner shown");
         public void Hide() => Console.WriteLine("Ads: banner hidden");
     }
 
     public class InterstitialAd
     {
-        readonly string adUnitId;
         bool loaded;
-        public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
+        public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            Console.WriteLine("Ads: interstitial loaded (" + adUnitId + ")");
+            Console.WriteLine("Ads: interstitial loaded");
         }
 
         public bool IsLoaded() => loaded;

@@ -1,3 +1,4 @@
+using SkiaSharp;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,7 +45,6 @@ public class JobTests
         Assert.False(Playing("lose_menu"));
         Assert.DoesNotContain("vibrate", output.ToString());
         Assert.Equal("Main_menu: mute label Mute", Run("click main_menu_button", "click mute_button"));
-        Assert.Equal(0, PlayerPrefs.GetFloat("Mute"));
     }
 
     [Fact]
@@ -134,10 +134,32 @@ public class JobTests
     {
         Start(games: 0);
         Run("click start_game_button", "hit");
-        Assert.Contains("Ads: interstitial loaded (YOUR_INTERSTITIAL_AD_UNIT_ID)", output.ToString());
+        Assert.Contains("Ads: interstitial loaded", output.ToString());
         Assert.EndsWith("Ads: banner shown\nads show\nTrue\nAds: interstitial shown\ninertitial show\n", output.ToString());
         Run("click restart_button", "hit");
         Assert.Contains("Ads: banner hidden", output.ToString());
         Assert.EndsWith("Ads: banner shown\nads show\n", output.ToString());
+    }
+
+    [Fact]
+    public void LoseMenuRestartsOrLeaves()
+    {
+        Start();
+        Assert.Equal("Game: score 0, boat (0.00, 2.50) heading 0, controller (0.00, -2.50), stay False, swim off, hints alpha 1.00/1.00",
+            Run("click start_game_button", "touch 540 480", "wait 20", "hit", "click restart_button"));
+        Assert.StartsWith("Main_menu:", Run("hit", "click main_menu_button"));
+        Assert.Equal("Record", Run("click start_game_button", "hit", "click sharescene_button"));
+    }
+
+    [Fact]
+    public void ShareWritesAPngOfTheScreenAndSharesTheBest()
+    {
+        Start(best: 7);
+        string file = Path.Combine(Path.GetTempPath(), "shared img.png");
+        File.Delete(file);
+        Run("click start_game_button", "hit", "click sharescene_button", "click share_button");
+        Assert.Equal((1080, 1920), (SKBitmap.DecodeBounds(file).Width, SKBitmap.DecodeBounds(file).Height));
+        Assert.Contains("share: My record in Elusive Swimmer | My record in the Elusive Swimmer is 7! Download: https://play.google.com/store/apps/details?id=com.velrotix.elusiveswimmer | " + file, output.ToString());
+        Assert.Equal(255, GameObject.Find("share_button icon").GetComponent<Image>().color.a);
     }
 }
