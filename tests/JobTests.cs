@@ -158,7 +158,8 @@ public class JobTests
         string file = Path.Combine(Path.GetTempPath(), "shared img.png");
         File.Delete(file);
         Run("click start_game_button", "hit", "click sharescene_button", "click share_button");
-        Assert.Equal((1080, 1920), (SKBitmap.DecodeBounds(file).Width, SKBitmap.DecodeBounds(file).Height));
+        SKImageInfo png = SKBitmap.DecodeBounds(file);
+        Assert.Equal((1080, 1920), (png.Width, png.Height));
         Assert.Contains("share: My record in Elusive Swimmer | My record in the Elusive Swimmer is 7! Download: https://play.google.com/store/apps/details?id=com.velrotix.elusiveswimmer | " + file, output.ToString());
         Assert.Equal(255, GameObject.Find("share_button icon").GetComponent<Image>().color.a);
     }
