@@ -34,6 +34,7 @@ public class Collision : MonoBehaviour
 
 
     void OnTriggerEnter2D(Collider2D collision){
+        if (GetComponent<GameCtrl>().lose) return;
         // Setting lose stops the score timer and steering in Controller.
         GetComponent<GameCtrl>().lose = true;
         boat.GetComponent<Animator>().enabled = false;

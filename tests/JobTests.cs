@@ -114,7 +114,7 @@ public class JobTests
     {
         Start(games: 4);
         Run("click start_game_button", "touch 540 480", "wait 19", "hit");
-        Assert.Matches("score 2, .* controller hidden, stay True \\(stopped\\), .* lose menu: score 2, best 2$", Run("drag 800 300", "wait 10"));
+        Assert.Matches("score 2, .* controller hidden, stay True \\(stopped\\), .* lose menu: score 2, best 2$", Run("drag 800 300", "hit", "wait 10"));
         Assert.True(Playing("lose_menu"));
         Assert.Contains("vibrate\nPlay Games: score 2 reported", output.ToString());
         Assert.Equal((2, 5), (PlayerPrefs.GetFloat("MaxScore"), PlayerPrefs.GetFloat("GameCount")));
