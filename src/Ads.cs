@@ -11,7 +11,7 @@ public class Ads : MonoBehaviour {
     private BannerView bannerView;
 
     private void Start() {
-        RequestInterdtitial();
+        RequestInterstitial();
     }
 
     public void RequestBanner() {
@@ -29,7 +29,7 @@ public class Ads : MonoBehaviour {
         bannerView.LoadAd(request);
     }
 
-    public void RequestInterdtitial() {
+    public void RequestInterstitial() {
 
         Debug.Log("inerdtitial start");
 

@@ -14,7 +14,7 @@ public class Controller : MonoBehaviour
     float x_before;
     float y_before;
 
-    float heigth;
+    float height;
     float width;
     float full_score = 0;
 
@@ -23,7 +23,7 @@ public class Controller : MonoBehaviour
     public float r_speed;
 
     private void Start() {
-        heigth = Camera.main.orthographicSize * 2.0f;
+        height = Camera.main.orthographicSize * 2.0f;
         width = Camera.main.orthographicSize * Camera.main.aspect * 2.0f;
         
         x_before = controller.position.x;
@@ -94,12 +94,12 @@ public class Controller : MonoBehaviour
             Vector2 PointOnScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Touches outside the lower half of the camera view are ignored. With orthographicSize
             // 5, y must be between -5 and 0.
-            if ((PointOnScreen.y <= 0 && PointOnScreen.y >= -heigth/2) && (PointOnScreen.x >= -width/2 && PointOnScreen.x <= width/2)) {
+            if ((PointOnScreen.y <= 0 && PointOnScreen.y >= -height/2) && (PointOnScreen.x >= -width/2 && PointOnScreen.x <= width/2)) {
                 
                 controller.position = Vector2.MoveTowards(controller.position, new Vector2(PointOnScreen.x, PointOnScreen.y), Time.deltaTime*speed);
                 // The boat target is the touch point raised by half the screen height, so it stays
                 // ahead of the finger.
-                boat.position = Vector2.MoveTowards(boat.position, new Vector2(PointOnScreen.x, PointOnScreen.y + heigth/2), Time.deltaTime*speed);
+                boat.position = Vector2.MoveTowards(boat.position, new Vector2(PointOnScreen.x, PointOnScreen.y + height/2), Time.deltaTime*speed);
                 
 
                 // Heading comes from last frame's controller position to the touch point; Atan2
