@@ -18,9 +18,7 @@ public class Ads : MonoBehaviour {
 
         Debug.Log("ads start");
 
-        string adUnitId;
-
-        adUnitId = "YOUR_BANNER_AD_UNIT_ID";
+        string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
      
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         
@@ -33,9 +31,7 @@ public class Ads : MonoBehaviour {
 
         Debug.Log("inerdtitial start");
 
-        string adUnitId;
-
-        adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+        string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
         interstitial = new InterstitialAd(adUnitId);
        

@@ -56,7 +56,7 @@ public class Collision : MonoBehaviour
 
         // The final score is copied as the displayed text, so it is the time rounded to whole
         // seconds, e.g. 12.6 s shows and saves as 13.
-        lose_menu_score.GetComponent<UnityEngine.UI.Text>().text = ( (game_score.GetComponent<UnityEngine.UI.Text>().text).ToString() );
+        lose_menu_score.GetComponent<UnityEngine.UI.Text>().text = game_score.GetComponent<UnityEngine.UI.Text>().text;
         record = float.Parse(lose_menu_score.GetComponent<UnityEngine.UI.Text>().text);
 
 

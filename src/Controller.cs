@@ -96,7 +96,7 @@ public class Controller : MonoBehaviour
             // 5, y must be between -5 and 0.
             if ((PointOnScreen.y <= 0 && PointOnScreen.y >= -height/2) && (PointOnScreen.x >= -width/2 && PointOnScreen.x <= width/2)) {
                 
-                controller.position = Vector2.MoveTowards(controller.position, new Vector2(PointOnScreen.x, PointOnScreen.y), Time.deltaTime*speed);
+                controller.position = Vector2.MoveTowards(controller.position, PointOnScreen, Time.deltaTime*speed);
                 // The boat target is the touch point raised by half the screen height, so it stays
                 // ahead of the finger.
                 boat.position = Vector2.MoveTowards(boat.position, new Vector2(PointOnScreen.x, PointOnScreen.y + height/2), Time.deltaTime*speed);
@@ -105,7 +105,7 @@ public class Controller : MonoBehaviour
                 // Heading comes from last frame's controller position to the touch point; Atan2
                 // gives degrees from +x, and the +90 turns that so the sprite's up axis faces the
                 // drag.
-                Vector2 direction = new Vector2(x_before, y_before) - new Vector2(PointOnScreen.x, PointOnScreen.y);
+                Vector2 direction = new Vector2(x_before, y_before) - PointOnScreen;
                 var angle = Mathf.Atan2(direction.y, direction.x)*(180/Mathf.PI)+90;
                 Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 boat.rotation = Quaternion.Slerp(boat.rotation, rotation, r_speed * Time.deltaTime);
