@@ -102,11 +102,11 @@ public class Controller : MonoBehaviour
                 boat.position = Vector2.MoveTowards(boat.position, new Vector2(PointOnScreen.x, PointOnScreen.y + height/2), Time.deltaTime*speed);
                 
 
-                // Heading comes from last frame's controller position to the touch point; Atan2
-                // gives degrees from +x, and the +90 turns that so the sprite's up axis faces the
+                // Heading comes from last frame's controller position to the touch point; Atan2 times
+                // Rad2Deg gives degrees from +x, and the +90 turns that so the sprite's up axis faces the
                 // drag.
                 Vector2 direction = new Vector2(x_before, y_before) - PointOnScreen;
-                var angle = Mathf.Atan2(direction.y, direction.x)*(180/Mathf.PI)+90;
+                var angle = Mathf.Atan2(direction.y, direction.x)*Mathf.Rad2Deg+90;
                 Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 boat.rotation = Quaternion.Slerp(boat.rotation, rotation, r_speed * Time.deltaTime);
             }

@@ -207,6 +207,7 @@ public struct Rect
 public static class Mathf
 {
     public const float PI = MathF.PI;
+    public const float Rad2Deg = 180 / PI;
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 }
 
