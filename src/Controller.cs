@@ -79,16 +79,16 @@ public class Controller : MonoBehaviour
             
             // The first press starts the run; GameCtrl.start is never reset here.
             boat.GetComponent<GameCtrl>().start = true;
-            MoveBoatAndRule();
+            MoveBoatAndSteer();
         }
         
         if (e.type == EventType.MouseDrag) {
-            MoveBoatAndRule();
+            MoveBoatAndSteer();
         }
         
     }
     
-    void MoveBoatAndRule () {
+    void MoveBoatAndSteer () {
         if ( (!boat.GetComponent<GameCtrl>().lose) && (boat.GetComponent<GameCtrl>().start) )
         {
             Vector2 PointOnScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition);
